@@ -1,5 +1,4 @@
 using System;
-using kernel;
 using System.Windows.Forms;
 using PlayerUI.ControlModule;
 using Kernel;
