@@ -9,7 +9,7 @@ using Xunit;
 namespace PlayerUI.Tests
 {
     /// <summary>
-    /// Serves the given bytes at /dance.mp3 on 127.0.0.1 and 404 for any other path.
+    /// Serves size random bytes (Data) at /dance.mp3 on 127.0.0.1 and 404 for any other path.
     /// </summary>
     public sealed class TestServer : IDisposable
     {
