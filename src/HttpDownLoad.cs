@@ -147,8 +147,12 @@ namespace PlayerUI.CommomCode
                         remoteStream.Close();
                         localStream.Close();
                     }
+                    else
+                        remoteStream.Close();
 
                 }
+                else if (fileLength < 0 && Error != null)
+                    Error(1);
             }
             catch (Exception e)
             {

@@ -48,8 +48,17 @@ namespace PlayerUI.Tests
                 Assert.False(File.Exists(file));
 
                 codes.Clear();
-                NewDown().httpDownFile(server.Url + "dance.mp3", Path.Combine(file, "no", "dance.mp3"), bar, labels);
-                Assert.Equal(new[] { 3, 5 }, codes);
+                NewDown().httpDownFile(server.Url + "dance.mp3?chunked", file, bar, labels);
+                Assert.Equal(new[] { 1, 5 }, codes);
+
+                // Two failed files in a row must not hold the server's two connections.
+                codes.Clear();
+                for (int i = 0; i < 2; i++)
+                    NewDown().httpDownFile(server.Url + "dance.mp3", Path.Combine(file, "no", "dance.mp3"), bar, labels);
+                Assert.Equal(new[] { 3, 5, 3, 5 }, codes);
+                codes.Clear();
+                NewDown().httpDownFile(server.Url + "dance.mp3", file, bar, labels);
+                Assert.Equal(new[] { 4, 5 }, codes);
             }
         }
 

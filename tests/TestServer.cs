@@ -9,7 +9,8 @@ using Xunit;
 namespace PlayerUI.Tests
 {
     /// <summary>
-    /// Serves size random bytes (Data) at /dance.mp3 on 127.0.0.1 and 404 for any other path.
+    /// Serves size random bytes (Data) at /dance.mp3 on 127.0.0.1, with no length for ?chunked,
+    /// and 404 for any other path.
     /// </summary>
     public sealed class TestServer : IDisposable
     {
@@ -43,7 +44,10 @@ namespace PlayerUI.Tests
                     {
                         if (context.Request.Url.AbsolutePath == "/dance.mp3")
                         {
-                            context.Response.ContentLength64 = Data.Length;
+                            if (context.Request.Url.Query == "?chunked")
+                                context.Response.SendChunked = true;
+                            else
+                                context.Response.ContentLength64 = Data.Length;
                             context.Response.OutputStream.Write(Data, 0, Data.Length);
                         }
                         else
