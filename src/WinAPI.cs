@@ -44,13 +44,13 @@ namespace PlayerUI.CommomCode
         private static extern int AppendMenu(int hMenu, int Flagsw, int IDNewItem, string lpNewItem);
         public static void BeginPaint(IntPtr hwnd)
         {
-            // Message 11 is WM_SETREDRAW; wParam 0 stops painting until EndPaint sends 1. Calls
-            // must be paired or the window stays frozen.
-            WinAPI.SendMessage(hwnd, 11, 0, IntPtr.Zero);
+            // WM_SETREDRAW with wParam 0 stops painting until EndPaint sends 1. Calls must be
+            // paired or the window stays frozen.
+            WinAPI.SendMessage(hwnd, WM_SETREDRAW, 0, IntPtr.Zero);
         }
         public static void EndPaint(IntPtr hwnd)
         {
-            WinAPI.SendMessage(hwnd, 11, 1, IntPtr.Zero);
+            WinAPI.SendMessage(hwnd, WM_SETREDRAW, 1, IntPtr.Zero);
         }
         public static void SetupSystemMenu(IntPtr hwnd)
         {
@@ -63,9 +63,9 @@ namespace PlayerUI.CommomCode
         }
         public static void CallSystemMenu(object wrapper, IntPtr hwnd)
         {
-            // Adds WS_MINIMIZEBOX (131072) and WS_SYSMENU (524288) to style index -16; the stored
-            // windowLong is used as the base, not the window's current style.
-            WinAPI.SetWindowLong(new HandleRef(wrapper, hwnd), -16, WinAPI.windowLong | 131072 | 524288);
+            // Adds WS_MINIMIZEBOX and WS_SYSMENU to style index -16; the stored windowLong is used
+            // as the base, not the window's current style.
+            WinAPI.SetWindowLong(new HandleRef(wrapper, hwnd), -16, WinAPI.windowLong | WS_MINIMIZEBOX | WS_SYSMENU);
         }
         /// <summary>
         /// 绘制窗体边上阴影
@@ -75,14 +75,14 @@ namespace PlayerUI.CommomCode
         {
             // ORs CS_DROPSHADOW into the existing class style so other class bits stay set; the
             // change applies to the window class, so every window of that class gets the shadow.
-            WinAPI.SetClassLong(hwnd, -26, WinAPI.GetClassLong(hwnd, -26) | 131072);
+            WinAPI.SetClassLong(hwnd, GCL_STYLE, WinAPI.GetClassLong(hwnd, GCL_STYLE) | CS_DROPSHADOW);
         }
         public static void DragForm(IntPtr hwnd)
         {
             WinAPI.ReleaseCapture();
-            // 61458 is SC_MOVE (61456) plus HTCAPTION (2); with capture released first, Windows
-            // runs its own move loop as if the caption were dragged.
-            WinAPI.SendMessage(hwnd, 274, 61458, 0);
+            // SC_MOVE plus HTCAPTION; with capture released first, Windows runs its own move loop
+            // as if the caption were dragged.
+            WinAPI.SendMessage(hwnd, WM_SYSCOMMAND, SC_MOVE + HTCAPTION, 0);
         }
         public static void DragForm(IntPtr hwnd, MouseEventArgs e, RectangleF rec)
         {
@@ -91,7 +91,7 @@ namespace PlayerUI.CommomCode
             if (e.X >= rec.X && e.X <= rec.Width && e.Y >= rec.Y && e.Y <= rec.Height)
             {
                 WinAPI.ReleaseCapture();
-                WinAPI.SendMessage(hwnd, 274, 61458, 0);
+                WinAPI.SendMessage(hwnd, WM_SYSCOMMAND, SC_MOVE + HTCAPTION, 0);
             }
         }
         /// <summary>
