@@ -121,7 +121,7 @@ namespace PlayerUI.CommomCode
                             // Decimal avoids integer division; 524,288 of 1,048,576 bytes gives
                             // 50. A server sending more than the reported length would push this
                             // past 100.
-                            progressBar.Value = ((int)((((Decimal)downLength / (Decimal)fileLength) * 100)));
+                            progressBar.Value = (int)((Decimal)downLength / fileLength * 100);
                             if (progressBar.Value == 100)
                             {
                                 labels[1].Text = "下载完成!";
@@ -218,7 +218,6 @@ namespace PlayerUI.CommomCode
         /// <returns></returns>
         private long getDownLength(string url) {
 
-            long fileLength;
             try
             {
                 WebRequest wReq = WebRequest.Create(url);
@@ -226,8 +225,7 @@ namespace PlayerUI.CommomCode
                 wResp.Close();
                 // ContentLength stays readable after Close; it is -1 when the server sends no
                 // length.
-                fileLength = wResp.ContentLength;
-                return fileLength;
+                return wResp.ContentLength;
             }
             catch (Exception e)
             {
@@ -251,8 +249,7 @@ namespace PlayerUI.CommomCode
                 // An existing file is replaced so stale bytes never remain past the new data.
                 if (File.Exists(fileName))
                     File.Delete(fileName);
-                Stream sm = File.Create(fileName);
-                sm.Close();
+                File.Create(fileName).Close();
 
                 return true;
             }
