@@ -144,11 +144,9 @@ namespace PlayerUI.CommomCode
 
                         }
 
-                        remoteStream.Close();
                         localStream.Close();
                     }
-                    else
-                        remoteStream.Close();
+                    remoteStream.Close();
 
                 }
                 else if (fileLength < 0 && Error != null)
